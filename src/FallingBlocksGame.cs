@@ -42,6 +42,7 @@ namespace FallingBlocks
 
             screenManager = new ScreenManager(this);
             Components.Add(screenManager);
+            Components.Add(new FrameRateCounter(this));
 
             // Attempt to find a gamepad and prompt for a sign-in.
             Components.Add(new GamerServicesComponent(this));

@@ -214,7 +214,7 @@ namespace FallingBlocks
                 isOnGround = false;
                 UpdateVelocity(deltaTime);
                 CheckCollisions(map, game);
-                if (game.Mode == GameplayScreen.GameMode.Climb && !game.IsGameOver)
+                if (game.Mode == GameMode.Height && !game.IsGameOver)
                     if ((int)(position.Y * 5) - 45 > game.Score)
                         game.Score = (int)(position.Y * 5) - 45;
                 doubleJump.Update(deltaTime);
