@@ -47,7 +47,7 @@ namespace FallingBlocks
             // Add entries to the menu.
             MenuEntries.Add(resumeGameMenuEntry);
             MenuEntries.Add(optionsMenuEntry);
-            // The Help entry has a handler but is not added to the menu, so it never appears.
+            MenuEntries.Add(helpMenuEntry);
             MenuEntries.Add(restartGameMenuEntry);
             MenuEntries.Add(quitGameMenuEntry);
         }

@@ -380,6 +380,36 @@ namespace FallingBlocks.Tests
         }
 
         [Fact]
+        public void PauseMenuHelpPagesCloseBackToThePauseMenu()
+        {
+            GameHost.Play(host =>
+            {
+                Round round = new Round(host, GameMode.Paint, Difficulty.Easy);
+                round.Run(1 / 60.0, Round.Press(Buttons.Start));
+                PauseMenuScreen pause = Assert.IsType<PauseMenuScreen>(host.Top);
+                host.Settle();
+
+                host.Press(Keys.Down);
+                host.Press(Keys.Down);
+                host.Press(Keys.Enter);                     // Help
+                for (int page = 0; page < 4; page++)
+                {
+                    host.Settle();
+                    Assert.IsType<HelpScreen>(host.Top);
+                    host.Press(Keys.Enter);
+                }
+                host.Settle();
+                Assert.Same(pause, host.Top);
+
+                host.Press(Keys.Up);
+                host.Press(Keys.Up);
+                host.Press(Keys.Enter);                     // Resume Game
+                host.Settle();
+                Assert.Same(round.Game, host.Top);
+            });
+        }
+
+        [Fact]
         public void RestartSavesTheScoreAndStartsTheSameGame()
         {
             GameHost.Play(host =>
@@ -389,6 +419,7 @@ namespace FallingBlocks.Tests
                 round.Run(1 / 60.0, Round.Press(Buttons.Back));
                 host.Settle();
 
+                host.Press(Keys.Down);
                 host.Press(Keys.Down);
                 host.Press(Keys.Down);
                 host.Press(Keys.Enter);
