@@ -334,8 +334,12 @@ namespace FallingBlocks
                 // A plain colour becomes a bitmap of the board's size. The base, clean and
                 // unscaled copies all start from that colour.
                 base.BackgroundImage = new Bitmap(_size.Width * _blocksize, _size.Height * _blocksize, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                Graphics.FromImage(base.BackgroundImage).FillRectangle(new SolidBrush(this.BackColor)
+                Graphics g = Graphics.FromImage(base.BackgroundImage);
+                SolidBrush brush = new SolidBrush(this.BackColor);
+                g.FillRectangle(brush
                         , 0, 0, _size.Width * _blocksize, _size.Height * _blocksize);
+                brush.Dispose();
+                g.Dispose();
                 _baseimage = (Image)base.BackgroundImage.Clone();
                 _unscaledbase = (Image)_baseimage.Clone();
                 _cleanbase = (Image)_baseimage.Clone();
@@ -389,8 +393,12 @@ namespace FallingBlocks
                 else
                 {
                     base.BackgroundImage = new Bitmap(_size.Width * _blocksize, _size.Height * _blocksize, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                    Graphics.FromImage(base.BackgroundImage).FillRectangle(new SolidBrush(this.BackColor)
+                    Graphics g = Graphics.FromImage(base.BackgroundImage);
+                    SolidBrush brush = new SolidBrush(this.BackColor);
+                    g.FillRectangle(brush
                         , 0, 0, _size.Width * _blocksize, _size.Height * _blocksize);
+                    brush.Dispose();
+                    g.Dispose();
                     _baseimage = (Image)base.BackgroundImage.Clone();
                     _unscaledbase = (Image)_baseimage.Clone();
                     _cleanbase = (Image)_baseimage.Clone();
@@ -597,8 +605,12 @@ namespace FallingBlocks
             if (_baseimage == null)
             {
                 _baseimage = new Bitmap(_size.Width * _blocksize, _size.Height * _blocksize, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                Graphics.FromImage(_baseimage).FillRectangle(new SolidBrush(BackColor)
+                Graphics g = Graphics.FromImage(_baseimage);
+                SolidBrush brush = new SolidBrush(BackColor);
+                g.FillRectangle(brush
                         , 0, 0, _size.Width * _blocksize, _size.Height * _blocksize);
+                brush.Dispose();
+                g.Dispose();
                 base.BackgroundImage = _baseimage.Clone() as Bitmap;
                 _unscaledbase = (Image)_baseimage.Clone();
                 _cleanbase = (Image)_baseimage.Clone();
@@ -963,8 +975,9 @@ namespace FallingBlocks
                 int x = rnd.Next(1000) % (_size.Width - 4) + 1;
                 // Keeps obstacles between row 8 and row height - 4. For example, with 18 rows y is
                 // between 8 and 14, which keeps the top rows clear for new pieces. A board of 11
-                // rows or fewer would make the modulus zero or negative.
-                int y = rnd.Next(1000) % (_size.Height - 7 - 4) + 1 + 7;
+                // rows or fewer clears fewer top rows, so the range keeps at least one row.
+                int top = Math.Min(7, _size.Height - 5);
+                int y = rnd.Next(1000) % (_size.Height - top - 4) + 1 + top;
                 // White is the marker that NumObstaclesCellsLeft uses to recognise obstacle cells.
                 fbs._color = Color.White;
                 fbs._fillcolor = Color.FromArgb(200, 200, 200, 200);
@@ -1056,6 +1069,7 @@ namespace FallingBlocks
                     g1.DrawLine(gridPen, x, 0, x, height);
                 for (int y = 0; y < height; y = y + inetervaly)
                     g1.DrawLine(gridPen, 0, y, width, y);
+                gridPen.Dispose();
             }
         }
         /// <summary>
@@ -1444,6 +1458,7 @@ namespace FallingBlocks
                 PaintRowImage(g, img, rowno + 1);
             this.Refresh();
             g.Dispose();
+            img.Dispose();
         }
         /// <summary>
         /// Remove a row by sliding it to the left
@@ -1518,6 +1533,7 @@ namespace FallingBlocks
                 Thread.Sleep(10);
             }
             g.Dispose();
+            img.Dispose();
         }
 
         /// <summary>
@@ -1611,6 +1627,7 @@ namespace FallingBlocks
             PaintRowImage(g, this._baseimage, row);
             this.Refresh();
             g.Dispose();
+            img.Dispose();
         }
         /// <summary>
         ///  Check for completed lines, does the appropriate drawing animations for removing the lines
@@ -1833,7 +1850,7 @@ namespace FallingBlocks
                 {
                     srcorigratio = (float)img.Width / (float)newwidth;
                     newresizedheight = (int)(srcorigratio * newheight);
-                    newresizedwidth = newwidth;
+                    newresizedwidth = img.Width;
                     offsety = (int)((img.Height - (srcorigratio * newheight)) / 2);
                     offsetx = 0;
                 }
@@ -1929,12 +1946,16 @@ namespace FallingBlocks
         {
            
              // Each redraw starts from the clean background, so the grid and score never pile up
-             // over earlier frames.
+             // over earlier frames; the previous frame's image is released.
+             _baseimage.Dispose();
              _baseimage = (Image)_cleanbase.Clone();
+            Font scorefont = new Font("Arial", 12, FontStyle.Bold);
+            Font titlefont = new Font("Arial", 14, FontStyle.Bold);
+            SolidBrush textbrush = new SolidBrush(_textcolor);
             Graphics g1 = Graphics.FromImage(_baseimage);
                DrawGridLines(g1,_baseimage.Width,_baseimage.Height,_blocksize,_blocksize);
                 g1.SmoothingMode = SmoothingMode.AntiAlias;
-                g1.DrawString("Score:" + _score, new Font("Arial", 12, FontStyle.Bold), new SolidBrush(_textcolor), new Point(5, 5));
+                g1.DrawString("Score:" + _score, scorefont, textbrush, new Point(5, 5));
                 g1.Dispose();
             DrawPicture();
             Graphics g = Graphics.FromImage(this.BackgroundImage);
@@ -1949,7 +1970,9 @@ namespace FallingBlocks
                     pathgrad.CenterColor=c.CellColor;
                     pathgrad.SurroundColors = new Color[] { c.CellFillColor };
                     g.FillPath(pathgrad, gp);
-                    g.DrawPath(new Pen(c.CellFillColor, 1), gp);
+                    Pen pen = new Pen(c.CellFillColor, 1);
+                    g.DrawPath(pen, gp);
+                    pen.Dispose();
                     pathgrad.Dispose();
                     gp.Dispose();
                 }
@@ -1961,9 +1984,9 @@ namespace FallingBlocks
                 stf.LineAlignment = StringAlignment.Center;
                 if (_ts != null && this.Controls.Contains(_ts))
                     _ts.DrawShape(_blocksize);
-                g.DrawString("Game Paused", new Font("Arial", 14, FontStyle.Bold), new SolidBrush(_textcolor), new Rectangle(new Point(0, 0), this.Size), stf);
+                g.DrawString("Game Paused", titlefont, textbrush, new Rectangle(new Point(0, 0), this.Size), stf);
                 
-                g.DrawString("Score:" + _score, new Font("Arial", 12, FontStyle.Bold), new SolidBrush(_textcolor), new Point(5, 5));
+                g.DrawString("Score:" + _score, scorefont, textbrush, new Point(5, 5));
                 g.Dispose();
                 this.Refresh();
             }
@@ -1976,12 +1999,15 @@ namespace FallingBlocks
                 StringFormat stf = new StringFormat();
                 stf.Alignment = StringAlignment.Center;
                 stf.LineAlignment = StringAlignment.Center;
-                g.DrawString("Game Over", new Font("Arial", 14, FontStyle.Bold), new SolidBrush(_textcolor), new Rectangle(new Point(0, 0), this.Size), stf);
+                g.DrawString("Game Over", titlefont, textbrush, new Rectangle(new Point(0, 0), this.Size), stf);
                 
-                g.DrawString("Score:" + _score, new Font("Arial", 12, FontStyle.Bold), new SolidBrush(_textcolor), new Point(5, 5));
+                g.DrawString("Score:" + _score, scorefont, textbrush, new Point(5, 5));
                 this.Refresh();
             }
             g.Dispose();
+            scorefont.Dispose();
+            titlefont.Dispose();
+            textbrush.Dispose();
             
 
         }

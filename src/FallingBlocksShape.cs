@@ -75,6 +75,7 @@ namespace FallingBlocks
 				FallingBlocksShape fbc = FallingBlocksShape.CreateShape(_shapetype, _blocksize, _blockshape);
 			
 				_points = fbc._points;
+				_pivot = fbc._pivot;
 				_shapesize = fbc._shapesize;
 				this.Size = new Size(_blocksize * _shapesize.Width, _blocksize * _shapesize.Height );
 				this.Refresh();
@@ -162,6 +163,7 @@ namespace FallingBlocks
 			this.FallingBlocksColor = fbc.FallingBlocksColor;
 
 			_points = fbc._points;
+			_pivot = fbc._pivot;
 			this.BackColor = Color.Transparent;
 
 			InitializeComponent();
@@ -393,9 +395,11 @@ namespace FallingBlocks
 				
 				// use it to fill then outline the path
 				g.FillPath(pgb,cellpath);
-				g.DrawPath(new System.Drawing.Pen(_fillcolor,1f), cellpath);
+				System.Drawing.Pen pen = new System.Drawing.Pen(_fillcolor,1f);
+				g.DrawPath(pen, cellpath);
 
 				// clean up
+				pen.Dispose();
 				pgb.Dispose();
 				cellpath.Dispose();
 			}

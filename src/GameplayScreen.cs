@@ -481,8 +481,10 @@ namespace FallingBlocks
         /// </summary>
         public void GameOver()
         {
-            // GameOver can run in several frames, such as while the timer stays under one second,
-            // and each call adds another ScoreScreen.
+            // GameOver can be called again, such as when the timer runs out in the frame the
+            // player falls, so only the first call adds a ScoreScreen.
+            if (gameOver)
+                return;
             gameOver = true;
 
             ScreenManager.AddScreen(new ScoreScreen(score), ControllingPlayer);
@@ -494,6 +496,8 @@ namespace FallingBlocks
         public void ApplyBonus(BonusType bonus)
         {
             this.bonus = bonus;
+            // A new bonus replaces the running one and ends its timer; a timed bonus starts its own.
+            bonusTime = TimeSpan.FromSeconds(-1);
 
             if (bonus == BonusType.ExtraLazers)
                 player.AddLazerZaps();

@@ -247,8 +247,11 @@ namespace FallingBlocks
                 screen.UnloadContent();
             }
             // Screens unload first, then the looping cue is stopped so it does not keep playing
-            // after the game closes.
+            // after the game closes, and the sound objects LoadContent made are released.
             oceanWavesLoop.Stop(AudioStopOptions.Immediate);
+            soundBank.Dispose();
+            waveBank.Dispose();
+            audioEngine.Dispose();
         }
         #endregion
         #region Update and Draw

@@ -124,21 +124,21 @@ namespace FallingBlocks
                 {
                     spriteBatch.Draw(icon, position, null, Color.Red, 0, origin, 1, SpriteEffects.None, 0);
                     if (!isInfinite)
-                        spriteBatch.DrawString(font, amount.ToString(), position - new Vector2(30, 0), Color.Red, 0, new Vector2(0, font.LineSpacing / 2), 1, SpriteEffects.None, 0);
+                        spriteBatch.DrawString(font, amount.ToString(), position - new Vector2(30, 0), Color.Red, 0, new Vector2(font.MeasureString(amount.ToString()).X, font.LineSpacing / 2), 1, SpriteEffects.None, 0);
                     spriteBatch.DrawString(font, name, position + new Vector2(30, 0), Color.Black, 0, new Vector2(0, font.LineSpacing / 2), 1, SpriteEffects.None, 0);
                 }
                 else if (timeSinceUse < cooldownTime)
                 {
                     spriteBatch.Draw(icon, position, null, Color.Lerp(isActive ? Color.Green : Color.White, Color.Red, (cooldownTime - timeSinceUse)), 0, origin, 1, SpriteEffects.None, 0);
                     if (!isInfinite)
-                        spriteBatch.DrawString(font, amount.ToString(), position - new Vector2(30, 0), Color.Lerp(isActive ? Color.Green : Color.Black, Color.Red, (cooldownTime - timeSinceUse)), 0, new Vector2(0, font.LineSpacing / 2), 1, SpriteEffects.None, 0);
+                        spriteBatch.DrawString(font, amount.ToString(), position - new Vector2(30, 0), Color.Lerp(isActive ? Color.Green : Color.Black, Color.Red, (cooldownTime - timeSinceUse)), 0, new Vector2(font.MeasureString(amount.ToString()).X, font.LineSpacing / 2), 1, SpriteEffects.None, 0);
                     spriteBatch.DrawString(font, name, position + new Vector2(30, 0), Color.Lerp(Color.Transparent, Color.Black, (cooldownTime - timeSinceUse)), 0, new Vector2(0, font.LineSpacing / 2), 1, SpriteEffects.None, 0);
                 }
                 else
                 {
                     spriteBatch.Draw(icon, position, null, isActive ? Color.Green : Color.White, 0, origin, 1, SpriteEffects.None, 0);
                     if (!isInfinite)
-                        spriteBatch.DrawString(font, amount.ToString(), position - new Vector2(30, 0), isActive ? Color.Green : Color.Black, 0, new Vector2(0, font.LineSpacing / 2), 1, SpriteEffects.None, 0);
+                        spriteBatch.DrawString(font, amount.ToString(), position - new Vector2(30, 0), isActive ? Color.Green : Color.Black, 0, new Vector2(font.MeasureString(amount.ToString()).X, font.LineSpacing / 2), 1, SpriteEffects.None, 0);
                 }
             }
         }
