@@ -36,7 +36,7 @@ namespace FallingBlocks
         /// <summary>
         /// The time between spawns
         /// </summary>
-        double spawnTimer;
+        double spawnRate;
 
         /// <summary>
         /// The speed of the blocks
@@ -44,9 +44,9 @@ namespace FallingBlocks
         float fallSpeed;
 
         /// <summary>
-        /// The tme interval between spawnings
+        /// The time left until the next spawn
         /// </summary>
-        TimeSpan spawnBlock;
+        TimeSpan timeTillNextSpawn;
 
         //A random object, for randomization things
         Random random;
@@ -147,9 +147,9 @@ namespace FallingBlocks
             // LoadContent must run before Update or Draw, since the floor block, the crush cue and
             // the model are only set there.
             this.amountToSpawn = amountToSpawn;
-            // spawnBlock starts at zero, and spawning needs it below zero, so the first wave comes
-            // on the second Update.
-            spawnTimer = spawnRate;
+            // timeTillNextSpawn starts at zero, and spawning needs it below zero, so the first wave
+            // comes on the second Update.
+            this.spawnRate = spawnRate;
             this.fallSpeed = fallSpeed;
             this.bonusSpawnChance = bonusSpawnChance;
 
@@ -255,7 +255,6 @@ namespace FallingBlocks
             //We start out by setting our return bool to false, and our minvalue to positive infinity, cause even the smallest
             //block will intersect closer than that
             bool removed = false;
-            int missBucket=-1, missBlock=-1;
 
             Block removedBlock = null;
             float min = float.PositiveInfinity;
@@ -287,7 +286,6 @@ namespace FallingBlocks
                             if (intersects.Value < min)
                             {
                                 //Remove the possible intersection from before/or reset the possible intersections to this intersection
-                                missBucket = i; missBlock = j;
                                 removedBlock = bucketManager.Buckets[i].Blocks[j];
                                 min = intersects.Value;
                                 removed = true;
@@ -315,11 +313,11 @@ namespace FallingBlocks
         /// <param name="deltaTime">The time elapsed from last update</param>
         public void Update(float deltaTime,GameplayScreen game, Player player, BonusType? currentBonus)
         {
-            //If the spawntimer has expired, and the player doesn't exist, or is near the top of the castle
-            if (spawnBlock.TotalMilliseconds < 0 && (player==null || (bucketManager.MaxY - player.Position.Y < SpawnHeight*1.5f)))
+            //If the time till the next spawn has run out, and the player doesn't exist, or is near the top of the castle
+            if (timeTillNextSpawn.TotalMilliseconds < 0 && (player==null || (bucketManager.MaxY - player.Position.Y < SpawnHeight*1.5f)))
             {
-                //Reset the spawnblock
-                spawnBlock = TimeSpan.FromSeconds(spawnTimer);
+                //Reset the time till the next spawn
+                timeTillNextSpawn = TimeSpan.FromSeconds(spawnRate);
 
                 //Clear our add blocks, preparing for a new spawn session
                 addBlocks.Clear();
@@ -345,7 +343,7 @@ namespace FallingBlocks
 
                         //For the x and y values, the x value should always account for the width of the block, so we have to take the amount of
                         //10-offsets it goes in the positive direction (because there is a negative offset of 0.5), and must subtract that from the xValue
-                        xValue += (5 * width); ;
+                        xValue += (5 * width);
 
                         //Create a new block
                         blockToAdd = new Block(new Vector3(xValue, SpawnHeight + bucketManager.MaxY, zValue), width, height, depth, fallSpeed,
@@ -389,8 +387,8 @@ namespace FallingBlocks
                 updatingBlocks.AddRange(addBlocks);
             }
             else
-                //Tick down the spawntimer
-                spawnBlock = spawnBlock.Subtract(TimeSpan.FromSeconds(deltaTime));
+                //Tick down the time till the next spawn
+                timeTillNextSpawn = timeTillNextSpawn.Subtract(TimeSpan.FromSeconds(deltaTime));
 
             //Foreach block in our updating list
             for (int i = 0; i < updatingBlocks.Count; i++)
@@ -453,37 +451,37 @@ namespace FallingBlocks
         /// Method that checks block collissions, and returns true if the gave updatingblock, intersections with any other block in the map
         /// This method also takes sake of the spawn bounds
         /// </summary>
-        /// <param name="updatingPattern"></param>
+        /// <param name="updatingBlock"></param>
         /// <returns></returns>
-        private bool CheckBlockCollisions(Block updatingPattern)
+        private bool CheckBlockCollisions(Block updatingBlock)
         {
             //First check if it's intersecting the spawn bounds, in that case it's queue for exchange
-            if (updatingPattern.CheckCollision(spawnBounds))
+            if (updatingBlock.CheckCollision(spawnBounds))
             {
-                exchangeBlocks.Add(updatingPattern);
+                exchangeBlocks.Add(updatingBlock);
                 return true;
             }
             //Then check if it's intersecting the floorblock, then it's queued for exchange
-            else if (updatingPattern.CheckCollision(floorBlock.Bounds))
+            else if (updatingBlock.CheckCollision(floorBlock.Bounds))
             {
-                exchangeBlocks.Add(updatingPattern);
+                exchangeBlocks.Add(updatingBlock);
                 return true;
             }
             //In the other cases where it's nothing, we get whatever bucket it's in
             else
             {
                 //Get the bucket, it should be in, depending on it's Y value
-                bucket = bucketManager.GetBucket((int)Math.Floor(updatingPattern.Bounds.Min.Y / 100.0));
+                bucket = bucketManager.GetBucket((int)Math.Floor(updatingBlock.Bounds.Min.Y / 100.0));
 
                 //If that bucket is non-existing, no collision can happen, but if it exists, go through
-                //Is there any block that intersects with the other updating pattern?
+                //Is there any block that intersects with the updating block?
                 if (bucket != null)
                 {
                     for (int i = 0; i < bucket.Blocks.Count; i++)
                     {
-                        if (updatingPattern.CheckCollision(bucket.Blocks[i].Bounds))
+                        if (updatingBlock.CheckCollision(bucket.Blocks[i].Bounds))
                         {
-                            exchangeBlocks.Add(updatingPattern);
+                            exchangeBlocks.Add(updatingBlock);
                             return true;
                         }
                     }
