@@ -49,7 +49,7 @@ namespace FallingBlocks
                     continue;
 
                 marks.Add(new Vector2(offset.X, offset.Z) * (MapSize / 2 / Range));
-                markColors.Add(player.CheckXYBounds(block.Bounds) ? Color.Red : Color.Orange);
+                markColors.Add(player.CheckXZBounds(block.Bounds) ? Color.Red : Color.Orange);
             }
         }
 

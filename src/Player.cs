@@ -306,7 +306,7 @@ namespace FallingBlocks
         /// </summary>
         private bool CheckUpdatingBlock(BoundingBox bounds)
         {
-            if (CheckXYBounds(bounds))
+            if (CheckXZBounds(bounds))
             {
                 if ((this.bounds.Max.Y > bounds.Min.Y) && (bounds.Max.Y > this.bounds.Min.Y))
                     return true;
@@ -317,7 +317,7 @@ namespace FallingBlocks
             /// <summary>
             /// Checks if the argument BoundingBox overlaps the X and Z dimensions of this player, ignoring the Y.
             /// </summary>
-        public bool CheckXYBounds(BoundingBox bounds)
+        public bool CheckXZBounds(BoundingBox bounds)
         {
             if ((this.bounds.Max.X > bounds.Min.X) && (bounds.Max.X > this.bounds.Min.X))
             {
