@@ -88,15 +88,15 @@ namespace FallingBlocks
         /// </summary>
         void PlayGameMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            SignInScreen accept = new SignInScreen();
+            SignInScreen signInScreen = new SignInScreen();
             // Mode selection is only pushed after the sign-in screen reports its actions
             // completed, using the player who chose Play Game.
-            accept.ActionsCompleted += delegate(object sender2, EventArgs e2)
+            signInScreen.ActionsCompleted += delegate(object sender2, EventArgs e2)
             {
                 ScreenManager.AddScreen(new ModeSelectionScreen(),
                     e.PlayerIndex);
             };
-            this.ScreenManager.AddScreen(accept, e.PlayerIndex);
+            this.ScreenManager.AddScreen(signInScreen, e.PlayerIndex);
         }
 
         /// <summary>

@@ -292,7 +292,7 @@ namespace FallingBlocks
                 screensToUpdate.RemoveAt(screensToUpdate.Count - 1);
 
                 //Set the otherscreenhasFocus and coveredbyothrerscreen variables locally, to be the same in all iterarions
-                bool _hasFocus = otherScreenHasFocus; bool _coveredByOtherScreen = coveredByOtherScreen;
+                bool otherScreenHadFocus = otherScreenHasFocus; bool wasCoveredByOtherScreen = coveredByOtherScreen;
                 
                 //If this screen is transitioning on or is active
                 if (screen.ScreenState == ScreenState.TransitionOn || screen.ScreenState == ScreenState.Active)
@@ -314,7 +314,7 @@ namespace FallingBlocks
                 }
 
                 //Update our screen
-                screen.Update(gameTime, _hasFocus, _coveredByOtherScreen);
+                screen.Update(gameTime, otherScreenHadFocus, wasCoveredByOtherScreen);
             }
 
             //If we have the tracer enabled, trace the screens
