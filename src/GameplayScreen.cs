@@ -330,7 +330,6 @@ namespace FallingBlocks
             // Look up inputs for the active player profile.
             int player = (int)ControllingPlayer.Value;
 
-            KeyboardState keyboardState = input.CurrentKeyboardStates[player];
             GamePadState gamePadState = input.CurrentGamePadStates[player];
 
             // The game pauses either if the user presses the pause button, or if

@@ -110,8 +110,8 @@ namespace FallingBlocks
         {
             // Handlers are kept in one combined delegate; removing a handler that was never added
             // leaves it unchanged.
-            add { selected = (EventHandler<PlayerIndexEventArgs>)System.Delegate.Combine(selected, value); }
-            remove { selected = (EventHandler<PlayerIndexEventArgs>)System.Delegate.Remove(selected, value); }
+            add { selected += value; }
+            remove { selected -= value; }
         }
 
 
@@ -171,11 +171,6 @@ namespace FallingBlocks
                 color = isSelected ? new Color(191,191,0) : Color.DimGray;
             else
                 color = isSelected ? Color.Yellow : Color.White;
-
-            // Calculate a pulsating value from the total game time.
-            double time = gameTime.TotalGameTime.TotalSeconds;
-
-            float pulsate = (float)Math.Sin(time * 6) + 1;
 
             // Draw text, centered on the middle of each line.
             ScreenManager screenManager = screen.ScreenManager;
