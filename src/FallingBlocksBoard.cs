@@ -17,7 +17,7 @@ namespace FallingBlocks
 	/// </summary>
 	public class FallingBlocksBoard : System.Windows.Forms.Panel
 	{
-        #region Constants
+        #region Fields
         private Cell[,] _cells;
         private Size _size;
         private int _score = 0;
@@ -438,30 +438,24 @@ namespace FallingBlocks
             set
             {
                 _delay = value;
-                // The nested ifs clamp the delay to between 100 and 1000. A value of 100 or less
-                // becomes 100, and a value of 1000 or more becomes 1000.
-                if (value > 100) 
-                    
-                if (value < 1000)
-                    ;
-                else
-                    _delay = 1000;
-                else
+                // The delay is clamped to between 100 and 1000. A value of 100 or less becomes
+                // 100, and a value of 1000 or more becomes 1000.
+                if (value <= 100)
                     _delay = 100;
+                else if (value >= 1000)
+                    _delay = 1000;
                 // With smooth animation, timer1 only hands over to timer2, so its interval is set
                 // to 1. Otherwise the first drop step is half as long again as the delay, and
                 // timer1_Tick resets it to two-thirds of the delay after that.
                 if (_smoothanimation) timer1.Interval = 1;
                 else
                     timer1.Interval = _delay * 3 / 2;
-                int i = 1;
                 // Integer division comes first. A delay of 800 gives 800 / 200 * 10 = 40 ms per
                 // pixel, and a delay of 100 gives 0, which is then raised to 1.
-                i = (int)_delay / 200*10;
-                if (i > 0) ;
-                else
+                int i = _delay / 200*10;
+                if (i <= 0)
                     i = 1;
-                timer2.Interval = (int)i;
+                timer2.Interval = i;
             }
         }
         /// <summary>
@@ -740,7 +734,7 @@ namespace FallingBlocks
             }
             // On a restart after a game with cells still on the board, the old board fades out
             // before being cleared. The fade plays only when cells remain.
-            if (!_firstrun && this.GetNumCellAvail(-1) > 0)
+            if (!_firstrun && this.GetNumCellsOccupied(-1) > 0)
             {
                 _gameover = false;
                 DrawBoard();
@@ -925,10 +919,9 @@ namespace FallingBlocks
         /// </summary>
         /// <param name="rowno">Row number to compute,-1 to compute all the rows</param>
         /// <returns>Number of cells occupied</returns>
-        private int GetNumCellAvail(int rowno)
+        private int GetNumCellsOccupied(int rowno)
         {
-            // Counts occupied cells, not free ones, even though the name says Avail. With -1,
-            // cells on every row are counted.
+            // With -1, cells on every row are counted.
             int retval = 0;
             for (int y = 0; y < _size.Height; y++)
             {
@@ -948,7 +941,7 @@ namespace FallingBlocks
         /// </summary>
         private int NumObstaclesCellsLeft()
         {
-            int retval = 0;;
+            int retval = 0;
             for (int y = 0; y < _size.Height; y++)
             {
                 for (int x = 0; x < _size.Width; x++)
@@ -1057,8 +1050,8 @@ namespace FallingBlocks
         /// <param name="width">Width</param>
         /// <param name="height">Height</param>
         /// <param name="intervalx">Horizontal Interval</param>
-        /// <param name="inetervaly">Vertical Interval</param>
-        private void DrawGridLines(Graphics g1, int width, int height, int intervalx, int inetervaly)
+        /// <param name="intervaly">Vertical Interval</param>
+        private void DrawGridLines(Graphics g1, int width, int height, int intervalx, int intervaly)
         {
             if (_showgrid)
             {
@@ -1067,7 +1060,7 @@ namespace FallingBlocks
                 gridPen.DashPattern = dashValues;
                 for (int x = 0; x < width; x = x + intervalx)
                     g1.DrawLine(gridPen, x, 0, x, height);
-                for (int y = 0; y < height; y = y + inetervaly)
+                for (int y = 0; y < height; y = y + intervaly)
                     g1.DrawLine(gridPen, 0, y, width, y);
                 gridPen.Dispose();
             }
@@ -1092,7 +1085,7 @@ namespace FallingBlocks
         /// <returns>Original shape if cannot move, else shape moved left by one column</returns>
         private FallingBlocksShape MoveLeft(FallingBlocksShape ts)
         {
-            FallingBlocksShape temp = ts.Clone() as FallingBlocksShape;
+            FallingBlocksShape temp = ts.Clone();
             temp.Left -= _blocksize;
             if (!IsValidPosition(temp)) 
                 return ts;
@@ -1116,7 +1109,7 @@ namespace FallingBlocks
         /// <returns>Original shape if cannot move, else shape moved right by one column</returns>
         private FallingBlocksShape MoveRight(FallingBlocksShape ts)
         {
-            FallingBlocksShape temp = ts.Clone() as FallingBlocksShape;
+            FallingBlocksShape temp = ts.Clone();
             temp.Left += _blocksize;
             if (!IsValidPosition(temp)) 
                 return ts;
@@ -1138,7 +1131,7 @@ namespace FallingBlocks
         /// <returns>Original shape if cannot move, else shape moved down by one pixel</returns>
         private FallingBlocksShape MoveDownByOne(FallingBlocksShape ts)
         {
-            FallingBlocksShape temp = ts.Clone() as FallingBlocksShape;
+            FallingBlocksShape temp = ts.Clone();
             temp.Top += 1;
             if (!IsValidPosition(temp))
                 return ts;
@@ -1154,7 +1147,7 @@ namespace FallingBlocks
         /// <returns>Original shape if cannot move, else shape moved down by one row</returns>
         private FallingBlocksShape MoveDown(FallingBlocksShape ts)
         {
-            FallingBlocksShape temp = ts.Clone() as FallingBlocksShape;
+            FallingBlocksShape temp = ts.Clone();
             temp.Top += _blocksize;
             if (!IsValidPosition(temp))
                 return ts;
@@ -1170,7 +1163,7 @@ namespace FallingBlocks
         {
             if (!this.Controls.Contains(ts))
                 return ts;
-            FallingBlocksShape temp = ts.Clone() as FallingBlocksShape;
+            FallingBlocksShape temp = ts.Clone();
             while (!AboutToHitBottom(temp))
             {
                 // In smooth mode the piece drops pixel by pixel, so a landing spot that is not on
@@ -1236,7 +1229,7 @@ namespace FallingBlocks
                 unclippedpoints[i].Y = unclippedpoints[i].Y - miny;
             }
             //final adjustment
-            FallingBlocksShape tsfinalvalue = ts.Clone() as FallingBlocksShape;
+            FallingBlocksShape tsfinalvalue = ts.Clone();
             tsfinalvalue.FallingBlocksPivot = newpivot;
             tsfinalvalue.FallingBlocksPoints = unclippedpoints;
             tsfinalvalue.Location = newlocation;
@@ -1350,8 +1343,8 @@ namespace FallingBlocks
                         if (rowno == -1 || rowno == y)
                         {
                             rect = new Rectangle(cell.CellPoint.X * _blocksize, cell.CellPoint.Y * _blocksize, _blocksize, _blocksize);
-                            // The arrays must be sized to GetNumCellAvail for the same row, or the
-                            // writes here run past the end.
+                            // The arrays must be sized to GetNumCellsOccupied for the same row, or
+                            // the writes here run past the end.
                             rects[count] = rect;
                             cells[count] = cell;
                             count++;
@@ -1413,10 +1406,10 @@ namespace FallingBlocks
                     delta = 2 - _blocksize;
                 FallingBlocksShape.UpdatePath(ref gp, sx, sy, cell.CellPoint.X, cell.CellPoint.Y, _cellshape, _blocksize, _blocksize + delta);
                 PathGradientBrush pathgrad = new PathGradientBrush(gp);
-                pathgrad.CenterColor = Color.FromArgb(alpha, (int)cell.CellColor.R, (int)cell.CellColor.G, (int)cell.CellColor.B);
-                pathgrad.SurroundColors = new Color[] { Color.FromArgb(alpha, (int)cell.CellFillColor.R, (int)cell.CellFillColor.G, (int)cell.CellFillColor.B) };
+                pathgrad.CenterColor = Color.FromArgb(alpha, cell.CellColor.R, cell.CellColor.G, cell.CellColor.B);
+                pathgrad.SurroundColors = new Color[] { Color.FromArgb(alpha, cell.CellFillColor.R, cell.CellFillColor.G, cell.CellFillColor.B) };
                 g.FillPath(pathgrad, gp);
-                g.DrawPath(new Pen(Color.FromArgb(alpha, (int)cell.CellFillColor.R, (int)cell.CellFillColor.G, (int)cell.CellFillColor.B), 1), gp);
+                g.DrawPath(new Pen(Color.FromArgb(alpha, cell.CellFillColor.R, cell.CellFillColor.G, cell.CellFillColor.B), 1), gp);
                 pathgrad.Dispose();
                 gp.Dispose();
             }
@@ -1428,7 +1421,7 @@ namespace FallingBlocks
         /// <param name="speed">Speed factor of animation</param>
         private void SinkIn(int rowno, int speed)
         {
-            int n = GetNumCellAvail(rowno);
+            int n = GetNumCellsOccupied(rowno);
             if (n <= 0)
                 return;
             Image img = this.BackgroundImage.Clone() as Image;
@@ -1467,7 +1460,7 @@ namespace FallingBlocks
         /// <param name="speed">Speed factor of animation</param>
         private void SlideOff(int rowno, int speed)
         {
-            int n = GetNumCellAvail(rowno);
+            int n = GetNumCellsOccupied(rowno);
             if (n <= 0)
                 return;
             Rectangle[] rects = new Rectangle[n];
@@ -1497,7 +1490,7 @@ namespace FallingBlocks
         /// <param name="rowno">Row to remove</param>
         private void Explode(int rowno)
         {
-            int n = GetNumCellAvail(rowno);
+            int n = GetNumCellsOccupied(rowno);
             if (n <= 0)
                 return;
             Rectangle[] rects = new Rectangle[n];
@@ -1542,7 +1535,7 @@ namespace FallingBlocks
         /// <param name="rowno">Row to remove</param>
         private void SuckIn(int rowno)
         {
-            int n = GetNumCellAvail(rowno);
+            int n = GetNumCellsOccupied(rowno);
             if (n <= 0)
                 return;
             Rectangle[] rects = new Rectangle[n];
@@ -1574,7 +1567,7 @@ namespace FallingBlocks
         /// <param name="rowno">Row to remove</param>
         private void FadeOff(int rowno)
         {
-            int n = GetNumCellAvail(rowno);
+            int n = GetNumCellsOccupied(rowno);
             if (n <= 0)
                 return;
             Rectangle[] rects = new Rectangle[n];
@@ -1605,7 +1598,7 @@ namespace FallingBlocks
         /// <param name="row">Row to remove</param>
         private void BlinkRow(int row)
         {
-            if (!(GetNumCellAvail(row) > 0))
+            if (!(GetNumCellsOccupied(row) > 0))
                 return;
             Image img = this.BackgroundImage.Clone() as Image;
             Graphics g = Graphics.FromImage(this.BackgroundImage);

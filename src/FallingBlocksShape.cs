@@ -196,15 +196,10 @@ namespace FallingBlocks
 
 		internal FallingBlocksShape Clone()
 		{
-			Point 	[] 	p1 = this.FallingBlocksPoints;
-			Point 		p2 = this.FallingBlocksPivot;
-			Point 		p3 = this.Location;
-			Color 		c = this.FallingBlocksColor;
-
 			// The point array is shared with this shape, not copied, so later changes to its
 			// elements affect both.
-			FallingBlocksShape aux = new FallingBlocksShape( p1, p2, c, _blocksize, _blockshape);
-			aux.Location = p3;
+			FallingBlocksShape aux = new FallingBlocksShape( this.FallingBlocksPoints, this.FallingBlocksPivot, this.FallingBlocksColor, _blocksize, _blockshape);
+			aux.Location = this.Location;
 			aux.Visible = this.Visible;
 			return aux;
 		}
@@ -323,10 +318,10 @@ namespace FallingBlocks
 		{
 			// The parent must be a FallingBlocksBoard; erasing copies each covered cell back from
 			// the stored image at the same pixel position.
-			Image backgrounimage = ((FallingBlocksBoard)this.Parent).BackgroundImage;
+			Image backgroundimage = ((FallingBlocksBoard)this.Parent).BackgroundImage;
 			Image storedimage = ((FallingBlocksBoard)this.Parent).StoredImage;
 
-			Graphics g = Graphics.FromImage(backgrounimage);
+			Graphics g = Graphics.FromImage(backgroundimage);
 			g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
 			foreach(Point pt in _points)
@@ -411,9 +406,9 @@ namespace FallingBlocks
 		/// </summary>
 		internal void DrawShape(int _blocksize)
 		{
-			Image backgrounimage = ((FallingBlocksBoard)this.Parent).BackgroundImage;
+			Image backgroundimage = ((FallingBlocksBoard)this.Parent).BackgroundImage;
 
-			Graphics g = Graphics.FromImage(backgrounimage);
+			Graphics g = Graphics.FromImage(backgroundimage);
 			g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 			
 			PaintShape(_points, this.Location.X, this.Location.Y, g);
